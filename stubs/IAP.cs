@@ -2,6 +2,7 @@
 // unpaid (false, with an error) unless a test's own call has set pays.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 public static class IAP {
@@ -10,7 +11,7 @@ public static class IAP {
 	public static void init(string key) { Debug.Log("store: open"); }
 
 	public static void requestProductData(string[] productIds1, string[] productIds2, Action<List<string>> completion) {
-		Debug.Log("store: products " + string.Join(" ", productIds1) + string.Join(" ", productIds2));
+		Debug.Log("store: products " + string.Join(" ", productIds1.Concat(productIds2)));
 		completion(new List<string>());
 	}
 
