@@ -219,7 +219,7 @@ namespace UnityEngine {
 		static int frames;
 		static float loadedAt;
 
-		// Takes an object and its children out of the scene, as a prefab that never updates.
+		// Takes an object and its children out of the scene: a prefab that the player builds, or what Destroy took.
 		public static void Prefab(GameObject o) {
 			scene.Remove(o);
 			foreach (Transform t in o.transform.children) {
