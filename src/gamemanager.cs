@@ -147,7 +147,8 @@ public class gamemanager : MonoBehaviour {
 		9999,5,20,102,102,5,9999,			  	//70
 		15,15,8,64,102,1,9999,		    		//71
 		12,5,5,64,102,0.5f,9999,			    //72
-		9999				 					//73
+		9999,
+		0,0,0,0,4,9999,9999						//73
 	};
 
 	void Start () {
@@ -325,7 +326,7 @@ public class gamemanager : MonoBehaviour {
 			}
 		}
 		// 9999 is the no-countdown marker, so this value must never be reached by counting down.
-		if (level>=62&&!botsing&&afteltijd!=9999){
+		if (level>=62&&!botsing&&!levelgehaald&&afteltijd!=9999){
 			afteltijd-=Time.deltaTime;
 			// Rounding ends the attempt once fewer than 0.5 seconds remain; Botsing sets botsing,
 			// which stops further counting.

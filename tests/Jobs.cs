@@ -218,7 +218,7 @@ public class Jobs : Play {
 	}
 
 	[Fact]
-	public void CountdownEndsTheTryAtZero() {
+	public void CountdownEndsTheTryAtZeroAndStopsOnAPass() {
 		Assert.Contains("afteltijdtext \"25\"", Level(62));
 		Assert.Contains("afteltijdtext \"15\"", Do("wait 10"));
 		Do("wait 14.4");
@@ -226,6 +226,12 @@ public class Jobs : Play {
 		string screen = Do("wait 0.2", "wait 1");
 		Assert.Equal(1, Count("explosion"));
 		Assert.Contains("afteltijdtext \"0\" nuke panel removeadsbutton2", screen);
+		Level(62);
+		for (int i = 0; i < 30; i++) {
+			Do("tap", "wait 0.35");
+		}
+		Assert.EndsWith("panelsucces removeadsbutton1", Do("wait 20"));
+		Assert.Equal(1, Count("explosion"));
 	}
 
 	[Fact]
@@ -269,7 +275,8 @@ public class Rules : Play {
 		Do("wait 1");
 		Assert.Equal("", Find("afteltijdtext").GetComponent<Text>().text);
 		string screen = Level(73);
-		Assert.Contains("IndexOutOfRangeException", printed.ToString());
+		Assert.DoesNotContain("Exception", printed.ToString());
+		Assert.Contains("balnrlabel \"0\"", screen);
 		Assert.Contains("paneltutorial Text \"New levels coming soon! Keep updating\"", screen);
 	}
 
