@@ -93,7 +93,6 @@ public static class Player {
 			m.unlockbutton = Make("unlockbutton");
 			m.scrollpanel = Make("scrollpanel");
 			m.scrollbutton = Make("scrollbutton");
-			m.scrollbutton.AddComponent<Button>();
 			m.scrollbutton.AddComponent<scrollbutton>();
 			Label("Text", m.scrollbutton);
 			Engine.Prefab(m.scrollbutton);

@@ -54,7 +54,6 @@ public class levelselectmanager : MonoBehaviour
 				// The name carries the level number. scrollbutton parses it on click, so it must
 				// stay numeric.
 				object1.name=i.ToString();
-				Button button = object1.GetComponent<Button>();
 				Text txt= object1.transform.FindChild("Text").GetComponent<Text>();
 				txt.text=i.ToString();
 				iconlist.Add (object1);
@@ -128,7 +127,6 @@ public class levelselectmanager : MonoBehaviour
 					
 						object1 = Instantiate(scrollbutton) as GameObject;
 						object1.name=i.ToString();
-						Button button = object1.GetComponent<Button>();
 						Text txt= object1.transform.FindChild("Text").GetComponent<Text>();
 						txt.text=i.ToString();
 					

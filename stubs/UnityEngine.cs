@@ -330,9 +330,6 @@ namespace UnityEngine.UI {
 	public class Text : Component {
 		public string text = "";
 	}
-
-	public class Button : Component {
-	}
 }
 
 namespace UnityEngine.EventSystems {
