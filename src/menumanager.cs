@@ -147,8 +147,7 @@ public class menumanager : MonoBehaviour
 		
 		
 		radius=12f;
-		float amount=(float)nr1;;
-		Vector3 pos2= new Vector3(0,0,32);
+		float amount=nr1;
 
 		// Balls are spaced evenly, starting at the top and going clockwise on screen. With 6 balls
 		// at radius 12, ball 0 sits at (0, 12) and ball 1 at about (10.4, 6).
