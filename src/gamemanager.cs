@@ -252,12 +252,12 @@ public class gamemanager : MonoBehaviour {
 		{
 			// Spreads nr1 balls evenly on the ring starting at the top: nr1 4 gives (0,20),
 			// (20,0), (0,-20), (-20,0).
-			float signal = (i * 1f) / nr1;
-			float radians = signal * Mathf.PI*2;
+			float percent = (i * 1f) / nr1;
+			float radians = percent * Mathf.PI*2;
 			float vertexX = Mathf.Sin(radians) * radius;
-			float vertexZ = Mathf.Cos(radians) * radius;
+			float vertexY = Mathf.Cos(radians) * radius;
 			
-			pos=new Vector3(vertexX,vertexZ,0);
+			pos=new Vector3(vertexX,vertexY,0);
 
 			clone = Instantiate(bal, pos, Quaternion.identity) as GameObject;
 			clone.GetComponent<ball>().orbit=true;
